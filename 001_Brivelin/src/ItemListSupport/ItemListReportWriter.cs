@@ -40,7 +40,7 @@ namespace ItemListSupport
 
             // The catalogue path in the settings is resolved relative to the folder of the host
             // executable unless it is already absolute.
-            string dataFile = Application.ExecutablePath;
+            string dataFile = System.Windows.Forms.Application.ExecutablePath;
             try
             {
                 dataFile = System.IO.Path.GetDirectoryName( dataFile );

@@ -8,6 +8,7 @@ using Brivelin.CyUtil;
 using Brivelin.CyUtil.Collections;
 using Brivelin.CyUtil.Configuration;
 using Brivelin.CyUtil.IO;
+using Brivelin.PlugIns.SurfaceEditor;
 using Brivelin.PlugIns.SurfaceEditor.Export;
 using Brivelin.PlugIns.SurfaceEditor.GridElements.PartsList;
 using Brivelin.PlugIns.SurfaceEditor.Resources;

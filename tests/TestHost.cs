@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Brivelin.CyCore;
+using Brivelin.CyCore.PlugIn;
+using Brivelin.CyCore.Tools;
+using Brivelin.CyGUI;
+using Brivelin.CyPlugIn;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Does the host's part in the tests: collects the plug-ins' menu entries and answers their dialogs.</summary>
+class TestHost : IPlugInHost, IView
+{
+    public readonly List<PlugInMenuEntry> Entries = new List<PlugInMenuEntry>();
+    public Document Document { get; } = Program.CreateSampleProject();
+    public Tool ActiveTool { get; set; }
+
+    public TestHost(IPlugIn plugIn)
+    {
+        Brivelin.CyCore.Application.ActiveDocument = Document;
+        plugIn.Initialize(this);
+    }
+
+    public void MenuAddEntry(PlugInMenuEntry entry) { Entries.Add(entry); }
+
+    public void Click(int entry) { Entries[entry].Handler(this, Entries[entry].Text); }
+
+    /// <summary>
+    /// While it is not disposed, answers every modal dialog as a user would: the save dialog with the
+    /// file (Cancel for null), message boxes with OK, other dialogs after onDialog with okDialogs.
+    /// </summary>
+    public static Timer AnswerDialogs(string file, bool okDialogs = true, System.Action<Form> onDialog = null)
+    {
+        var timer = new Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+            {
+                var save = form as CySaveFileDialog;
+                if (save != null)
+                    save.InitialFile = file;
+                else
+                    onDialog?.Invoke(form);
+                form.DialogResult = save != null ? (file != null ? DialogResult.OK : DialogResult.Cancel) : (okDialogs || !(form is CyForm) ? DialogResult.OK : DialogResult.Cancel);
+                Messages.Add(form.Controls.OfType<Control>().Select(c => c.Text).FirstOrDefault(t => !string.IsNullOrEmpty(t)) ?? form.Text);
+            }
+        };
+        timer.Start();
+        return timer;
+    }
+
+    /// <summary>Texts of the dialogs answered.</summary>
+    public static readonly List<string> Messages = new List<string>();
+}
