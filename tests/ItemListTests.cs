@@ -51,3 +51,81 @@ public class ItemListTests
         Assert.Equal(4, lines.Length);
     }
 }
+
+public class ItemListRuleTests
+{
+    [Fact]
+    public void CsvReaderTypesColumnsByHeaderAndFillsOddValues()
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, "Name;#Count;#.#Price;Note\nA;3;2;x\nB;;;\nC;abc;zz\nD;1;2;n;extra\n");
+
+        var table = new ItemListSupport.CsvReader(file).Read();
+
+        Assert.Equal(new[] { "Name", "Count", "Price", "Note" }, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
+        Assert.Equal(new[] { typeof(string), typeof(int), typeof(double), typeof(string) }, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.DataType));
+        Assert.Equal(new object[] { "A", 3, 2.0, "x" }, table.Rows[0].ItemArray);
+        Assert.Equal(new object[] { "B", 0, 0.0, "" }, table.Rows[1].ItemArray);
+        Assert.Equal(new object[] { "C", -1, -1.0, DBNull.Value }, table.Rows[2].ItemArray);
+        Assert.Equal(new object[] { "D", 1, 2.0, "n" }, table.Rows[3].ItemArray);
+    }
+
+    [Theory]
+    [InlineData(ItemListSearchOptions.All, 8)]
+    [InlineData(ItemListSearchOptions.Buildings, 6)]
+    [InlineData(ItemListSearchOptions.CurrentBuilding, 6)]
+    [InlineData(ItemListSearchOptions.CurrentStory, 2)]
+    [InlineData(ItemListSearchOptions.SelectedObjects, 1)]
+    [InlineData(ItemListSearchOptions.Terrain, 2)]
+    [InlineData(ItemListSearchOptions.User, 0)]
+    public void ObjectListBuilderGathersTheMeshObjectsOfTheScope(ItemListSearchOptions scope, int count)
+    {
+        var types = new Brivelin.CyCore.Collections.TypeList { typeof(BMeshObject) };
+
+        var objects = new ItemListSupport.ObjectListBuilder(types, Program.CreateSampleProject()).GetObjectList(scope);
+
+        Assert.Equal(count, objects.Count);
+    }
+
+    [Fact]
+    public void SettingsTravelByCopyCloneSerializationAndDefaults()
+    {
+        var data = new ItemListReportData { SearchOptions = ItemListSearchOptions.CurrentStory, DataFile = "catalogue.csv", ExportFile = "out.csv" };
+        Func<ItemListReportData, string> values = d => d.SearchOptions + "|" + d.DataFile + "|" + d.ExportFile + "|" + d.TemplateFile;
+
+        var copy = new ItemListReportData();
+        data.CopyValuesTo(copy);
+        Assert.Equal(values(data), values(copy));
+        Assert.Equal(values(data), values((ItemListReportData)data.Clone()));
+
+        var stream = new MemoryStream();
+        var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+        formatter.Serialize(stream, data);
+        stream.Position = 0;
+        Assert.Equal(values(data), values((ItemListReportData)formatter.Deserialize(stream)));
+
+        var args = new Brivelin.CyGUI.Base.CyDialogDefaultsEventArgs { ConfigCategory = new Brivelin.CyUtil.Configuration.CyConfigCategory() };
+        var read = new ItemListReportData();
+        Assert.True(read.ReadDefaults(args));
+        Assert.Equal(ItemListSearchOptions.All + "|", values(read).Substring(0, 4));
+        Assert.True(data.WriteDefaults(args));
+        Assert.True(read.ReadDefaults(args));
+        Assert.Equal(values(data), values(read));
+        Assert.False(read.ReadDefaults(new Brivelin.CyGUI.Base.CyDialogDefaultsEventArgs()));
+    }
+
+    [Fact]
+    public void EmptyScopeShowsNoObjectAndFails()
+    {
+        var data = new ItemListReportData { ExportFile = Path.GetTempFileName() };
+        var writer = new ItemListSupport.ItemListReportWriter(new Brivelin.CyCore.Collections.BaseObjectCollList(), data, true);
+
+        Brivelin.CyCore.Export.ExportError result;
+        TestHost.Messages.Clear();
+        using (TestHost.AnswerDialogs(null))
+            result = writer.Write(Brivelin.CyCore.Export.ExportMode.Automatic);
+
+        Assert.Equal(Brivelin.CyCore.Export.ExportError.General, result);
+        Assert.Equal(ResourceHelper.GetString("strNoObject"), TestHost.Messages.Last());
+    }
+}

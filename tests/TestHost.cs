@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Brivelin.CyCore;
 using Brivelin.CyCore.PlugIn;
@@ -43,7 +44,8 @@ class TestHost : IPlugInHost, IView
                 else
                     onDialog?.Invoke(form);
                 form.DialogResult = save != null ? (file != null ? DialogResult.OK : DialogResult.Cancel) : (okDialogs || !(form is CyForm) ? DialogResult.OK : DialogResult.Cancel);
-                Messages.Add(form.Controls.OfType<Control>().Select(c => c.Text).FirstOrDefault(t => !string.IsNullOrEmpty(t)) ?? form.Text);
+                // Mono's message box keeps its text in a field of its own.
+                Messages.Add(form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) as string ?? form.Text);
             }
         };
         timer.Start();

@@ -69,7 +69,7 @@ public static class Program
         return new BMeshObject("Objects/" + fileName, new FileChunk { ChunkID = BrivelinChunkIDs.CYG_CHUNK_ID_INFO, Data = Encoding.UTF8.GetBytes(product) });
     }
 
-    static BaseSurface Surface(Document document, params Vector3[] corners)
+    public static BaseSurface Surface(Document document, params Vector3[] corners)
     {
         var outline = new Poly3 { Closed = true };
         outline.Points.AddRange(corners);
