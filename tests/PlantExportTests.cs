@@ -63,7 +63,7 @@ public class PlantExportTests
             tree.Nodes.Cast<TreeNode>().Single(n => ((PlantListItem)n.Tag).Guid == south).Checked = false;
         };
 
-        using (TestHost.AnswerDialogs(file, true, uncheckSouth))
+        using (TestHost.AnswerDialogs(file, uncheckSouth))
             host.Click(0);
 
         Assert.Equal(new[] { "FacadeBitmap=plants_1.png;Name=Garage" }, ListLines(file));

@@ -29,9 +29,9 @@ class TestHost : IPlugInHost, IView
 
     /// <summary>
     /// While it is not disposed, answers every modal dialog as a user would: the save dialog with the
-    /// file (Cancel for null), message boxes with OK, other dialogs after onDialog with okDialogs.
+    /// file (Cancel for null), the others with OK after onDialog.
     /// </summary>
-    public static Timer AnswerDialogs(string file, bool okDialogs = true, System.Action<Form> onDialog = null)
+    public static Timer AnswerDialogs(string file, System.Action<Form> onDialog = null)
     {
         var timer = new Timer { Interval = 200 };
         timer.Tick += (s, e) =>
@@ -43,7 +43,7 @@ class TestHost : IPlugInHost, IView
                     save.InitialFile = file;
                 else
                     onDialog?.Invoke(form);
-                form.DialogResult = save != null ? (file != null ? DialogResult.OK : DialogResult.Cancel) : (okDialogs || !(form is CyForm) ? DialogResult.OK : DialogResult.Cancel);
+                form.DialogResult = save == null || file != null ? DialogResult.OK : DialogResult.Cancel;
                 // Mono's message box keeps its text in a field of its own.
                 Messages.Add(form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) as string ?? form.Text);
             }
