@@ -83,7 +83,7 @@ namespace Brivelin.CyAEC.Walls
 namespace Brivelin.CyAEC.XSD
 {
     /// <summary>Schema names of the report export; the plug-ins only name the namespace.</summary>
-    public static class XsdNames { public const string PartsList = "PartsList"; }
+    public static class XsdNames { }
 }
 
 namespace Brivelin.CyAEC.Elements
