@@ -50,6 +50,31 @@ public class ItemListTests
         Assert.Contains("1;Lamp.cyg;Lamp.cyg;;;", lines);
         Assert.Equal(4, lines.Length);
     }
+
+    [Fact]
+    public void CancelWritesNothingAndOkUsesTheScopeAndCatalogueChosenInTheDialog()
+    {
+        var host = new TestHost(new ItemList());
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+        using (TestHost.AnswerDialogs(file, form => form.DialogResult = System.Windows.Forms.DialogResult.Cancel))
+            host.Click(0);
+
+        Assert.False(File.Exists(file));
+        Assert.Empty(host.Document.DataObjects);
+
+        // A catalogue whose file name column has a space in its name.
+        string catalogue = Path.GetTempFileName();
+        File.WriteAllText(catalogue, "File name;Name;#Stock\nLamp.cyg;Desk lamp;7\n");
+        System.Action<System.Windows.Forms.Form> choose = form =>
+        {
+            ((System.Windows.Forms.ComboBox)form.Controls.Find("cmbSearchOptions", true).Single()).SelectedItem = ItemListSearchOptions.SelectedObjects;
+            form.Controls.Find("txtDataFile", true).Single().Text = catalogue;
+        };
+        using (TestHost.AnswerDialogs(file, choose))
+            host.Click(0);
+
+        Assert.Equal(new[] { "Count;File name;Name;Stock", "1;Lamp.cyg;Desk lamp;7" }, File.ReadAllLines(file));
+    }
 }
 
 public class ItemListRuleTests

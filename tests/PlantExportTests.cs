@@ -52,7 +52,7 @@ public class PlantExportTests
     }
 
     [Fact]
-    public void UncheckedPlantIsLeftOut()
+    public void UncheckedPlantOrSubPlantIsLeftOut()
     {
         var host = new TestHost(new SurfaceEditorPlugIn());
         Guid south = Plant(host, "South roof").ObjectGuid;
@@ -67,6 +67,18 @@ public class PlantExportTests
             host.Click(0);
 
         Assert.Equal(new[] { "FacadeBitmap=plants_1.png;Name=Garage" }, ListLines(file));
+
+        // The garage keeps only its checked sub-plants: none once its extension is unchecked.
+        Guid garage = Plant(host, "Garage").ObjectGuid;
+        var data = new PlantReportData();
+        Action<Form> uncheckExtension = form =>
+        {
+            var tree = (TreeView)form.Controls.Find("treePlants", true).Single();
+            tree.Nodes.Cast<TreeNode>().Single(n => ((PlantListItem)n.Tag).Guid == garage).Nodes[0].Checked = false;
+        };
+        using (TestHost.AnswerDialogs(file, uncheckExtension))
+            data.ShowDialog();
+        Assert.Empty(data.PlantsToExport.Single(p => p.Guid == garage).SubPlants);
     }
 
     [Fact]

@@ -67,13 +67,26 @@ public class SurfaceEditorTests
         AssertPoint(roof.Contours.GetBBox().Max, surface.Contours.GetBBox().Max);
     }
 
+    /// <summary>Records the notifications that reach it, as an object of the document.</summary>
+    class Listener : BaseObject
+    {
+        public readonly List<BaseObjectEventArgs> Heard = new List<BaseObjectEventArgs>();
+        protected override void OnBaseObjectNotification(BaseObjectEventArgs eventArgs) { Heard.Add(eventArgs); }
+    }
+
     [Fact]
-    public void SurfaceFollowsMovesAndRotationsOfWhatItReferencesOnly()
+    public void SurfaceFollowsMovesRotationsAndDeletionOfWhatItReferencesOnly()
     {
         var document = new Document();
         var target = Square(document, 0);
         var other = Square(document, 5);
         var follower = Square(document, 0, target.ObjectGuid);
+        var listener = new Listener();
+        document.AddObject(listener);
+
+        // The deletion of what it references makes the surface reapply its data.
+        document.NotifyObjects(new BaseObjectEventArgs(target, BaseObjectEventDescription.BaseObjectDeleted, null));
+        Assert.Contains(listener.Heard, e => e.Sender == follower && e.Description == BaseObjectEventDescription.BaseObjectChanged);
 
         target.Move(V(1, 0), true);
         other.Move(V(0, 7), true);

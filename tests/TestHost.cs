@@ -29,7 +29,7 @@ class TestHost : IPlugInHost, IView
 
     /// <summary>
     /// While it is not disposed, answers every modal dialog as a user would: the save dialog with the
-    /// file (Cancel for null), the others with OK after onDialog.
+    /// file (Cancel for null), the others with OK after onDialog, unless onDialog answered.
     /// </summary>
     public static Timer AnswerDialogs(string file, System.Action<Form> onDialog = null)
     {
@@ -43,7 +43,8 @@ class TestHost : IPlugInHost, IView
                     save.InitialFile = file;
                 else
                     onDialog?.Invoke(form);
-                form.DialogResult = save == null || file != null ? DialogResult.OK : DialogResult.Cancel;
+                if (form.DialogResult == DialogResult.None)
+                    form.DialogResult = save == null || file != null ? DialogResult.OK : DialogResult.Cancel;
                 // Mono's message box keeps its text in a field of its own.
                 Messages.Add(form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) as string ?? form.Text);
             }

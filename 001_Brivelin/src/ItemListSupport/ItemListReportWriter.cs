@@ -99,12 +99,13 @@ namespace ItemListSupport
                 {
                     // Get MeshObject Properties
                     MeshObjectProperties meshProps = BaseObj.Properties.GetTypedObject(typeof(MeshObjectProperties)) as MeshObjectProperties;
+                    csvRows = new DataRow[0];
 
                     if ( csvTable.Columns.Count > 0 && meshProps != null )
                     {
                         // Single quotes are doubled to escape them inside the DataTable.Select
-                        // filter literal.
-                        string columnNameSelect = csvTable.Columns[0].ColumnName + " = '" + System.IO.Path.GetFileName(meshProps.FileName).Replace("'", "''") + "'";
+                        // filter literal; the column name is bracketed, with '\' and ']' escaped.
+                        string columnNameSelect = "[" + csvTable.Columns[0].ColumnName.Replace(@"\", @"\\").Replace("]", @"\]") + "] = '" + System.IO.Path.GetFileName(meshProps.FileName).Replace("'", "''") + "'";
                         csvRows = csvTable.Select(columnNameSelect);
                     }
 
@@ -113,7 +114,7 @@ namespace ItemListSupport
                     {
                         // Column 1 holds the file name in both layouts, provided the catalogue's
                         // first column is the file name.
-                        string columnNameSelect2 = this.exportTable.Columns[1].ColumnName + " = '" + System.IO.Path.GetFileName(meshProps.FileName).Replace("'", "''") + "'"; 
+                        string columnNameSelect2 = "[" + this.exportTable.Columns[1].ColumnName.Replace(@"\", @"\\").Replace("]", @"\]") + "] = '" + System.IO.Path.GetFileName(meshProps.FileName).Replace("'", "''") + "'"; 
                         DataRow[] targetRows = this.exportTable.Select(columnNameSelect2);
 
                         // An existing row for the same file name is counted up instead of a
@@ -149,7 +150,7 @@ namespace ItemListSupport
                         }
 
                         // if there's an info chunk, then chose info chunk product name as description, if not available, chose file name as discription
-                        if (newRow[2].ToString() == string.Empty)
+                        if (this.exportTable.Columns.Count > 2 && newRow[2].ToString() == string.Empty)
                         {
                             if ( meshProps != null )
                             {

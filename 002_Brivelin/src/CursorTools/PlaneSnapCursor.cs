@@ -63,7 +63,7 @@ namespace CursorTools
                 {
                     if (snapInfo[i].SnapObject3D != null && snapInfo[i].SnapObject3DTriangleID >= 0)
                     {
-                        if ((choosePlaneTool.AddedPlane == null) || (choosePlaneTool.AddedPlane == snapInfo[0].SnapPlane))
+                        if ((choosePlaneTool.AddedPlane == null) || (choosePlaneTool.AddedPlane == snapInfo[i].SnapPlane))
                             DrawSnapObjectPlane3D();
                     }
                 }

@@ -82,10 +82,17 @@ namespace ReportExport
                             // IndexX selects the row and IndexY the field inside that row.
                             var field = plantElement.Rows[partsListItem.IndexX].Fields.GridFields[partsListItem.IndexY] as SurfaceGridElementField;
                             // Line widths are switched off only while the field image is rendered,
-                            // and switched back on afterwards for the editor view.
+                            // and the user's setting is restored afterwards, also after a failure.
+                            bool showLineWidth = Application.Settings.Common.ShowLineWidth;
                             Application.Settings.Common.ShowLineWidth = false;
-                            partsListItem.Image =  GetImage(field);
-                            Application.Settings.Common.ShowLineWidth = true;
+                            try
+                            {
+                                partsListItem.Image =  GetImage(field);
+                            }
+                            finally
+                            {
+                                Application.Settings.Common.ShowLineWidth = showLineWidth;
+                            }
                         }
                     }
 

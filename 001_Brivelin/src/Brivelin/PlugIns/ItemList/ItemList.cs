@@ -69,9 +69,6 @@ namespace Brivelin.PlugIns.ItemList
                 }
             }
 
-            // The object list is gathered with the search option in effect before the dialog
-            // opens; a choice made in the dialog does not change this run's list.
-            ItemListReportWriter iListWriter = new ItemListReportWriter(iListSearch.GetObjectList((iListReportData).SearchOptions), iListReportData, true);
             System.Windows.Forms.DialogResult result = iListReportData.ShowDialog();
 
             // Settings are attached to the document only on OK and only once; an existing object
@@ -81,6 +78,11 @@ namespace Brivelin.PlugIns.ItemList
                 view.Document.DataObjects.Add(iListReportData);    
             }
 
+            // Nothing is written when the dialog is cancelled; on OK the object list is gathered
+            // with the search option chosen in the dialog.
+            if (result != System.Windows.Forms.DialogResult.OK)
+                return;
+            ItemListReportWriter iListWriter = new ItemListReportWriter(iListSearch.GetObjectList((iListReportData).SearchOptions), iListReportData, true);
             iListWriter.Write(); 
 
         }

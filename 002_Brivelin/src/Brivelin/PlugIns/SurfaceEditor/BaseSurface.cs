@@ -82,9 +82,10 @@ namespace Brivelin.PlugIns.SurfaceEditor
             {
                 switch (eventArgs.Description)
                 {
+                    case BaseObjectEventDescription.BaseObjectDeleted:
                     case BaseObjectEventDescription.BaseObjectChanged:
-                        // Only changes that carry an opening reapply the data; other changes of a
-                        // referenced element leave this surface as it is.
+                        // Only changes that carry an opening, and the deletion of a referenced
+                        // element, reapply the data; other changes leave this surface as it is.
                         if (eventArgs.Data is BaseOpening || (eventArgs.Description == BaseObjectEventDescription.BaseObjectDeleted && eventArgs.Data == null))
                             this.OnAppliedData(null);
                         break;

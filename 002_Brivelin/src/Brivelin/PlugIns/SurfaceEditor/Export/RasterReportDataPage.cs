@@ -167,8 +167,9 @@ namespace Brivelin.PlugIns.SurfaceEditor.Export
 					if (!parentNode.Checked)
 						continue;
 
-					var plant = new PlantListItem((PlantListItem)parentNode.Tag);
-					reportData.PlantsToExport.Add(new PlantListItem(plant));
+					// The exported item starts without sub-plants and gets the checked ones below.
+					var plant = new PlantListItem(((PlantListItem)parentNode.Tag).Name, ((PlantListItem)parentNode.Tag).Guid);
+					reportData.PlantsToExport.Add(plant);
 
 					foreach (TreeNode node in parentNode.Nodes)
 					{
