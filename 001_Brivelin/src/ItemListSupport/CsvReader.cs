@@ -100,7 +100,7 @@ namespace ItemListSupport
                                         }
                                         else
                                         {
-                                            values[i] = (int)0;
+                                            values[i] = 0;
                                         }
                                     }
 
@@ -120,7 +120,7 @@ namespace ItemListSupport
                                 {
                                     // A value that cannot be converted is stored as -1 instead of
                                     // aborting the row.
-                                    values[i] = (int)-1;
+                                    values[i] = -1;
                                 }
 
                                 if (table.Columns[i].DataType == typeof(string) )

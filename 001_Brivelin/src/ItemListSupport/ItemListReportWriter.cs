@@ -105,8 +105,8 @@ namespace ItemListSupport
                     {
                         // Single quotes are doubled to escape them inside the DataTable.Select
                         // filter literal; the column name is bracketed, with '\' and ']' escaped.
-                        string columnNameSelect = "[" + csvTable.Columns[0].ColumnName.Replace(@"\", @"\\").Replace("]", @"\]") + "] = '" + System.IO.Path.GetFileName(meshProps.FileName).Replace("'", "''") + "'";
-                        csvRows = csvTable.Select(columnNameSelect);
+                        string csvFilter = "[" + csvTable.Columns[0].ColumnName.Replace(@"\", @"\\").Replace("]", @"\]") + "] = '" + System.IO.Path.GetFileName(meshProps.FileName).Replace("'", "''") + "'";
+                        csvRows = csvTable.Select(csvFilter);
                     }
 
                     bool found = false;
@@ -114,8 +114,8 @@ namespace ItemListSupport
                     {
                         // Column 1 holds the file name in both layouts, provided the catalogue's
                         // first column is the file name.
-                        string columnNameSelect2 = "[" + this.exportTable.Columns[1].ColumnName.Replace(@"\", @"\\").Replace("]", @"\]") + "] = '" + System.IO.Path.GetFileName(meshProps.FileName).Replace("'", "''") + "'"; 
-                        DataRow[] targetRows = this.exportTable.Select(columnNameSelect2);
+                        string exportFilter = "[" + this.exportTable.Columns[1].ColumnName.Replace(@"\", @"\\").Replace("]", @"\]") + "] = '" + System.IO.Path.GetFileName(meshProps.FileName).Replace("'", "''") + "'"; 
+                        DataRow[] targetRows = this.exportTable.Select(exportFilter);
 
                         // An existing row for the same file name is counted up instead of a
                         // duplicate being added.

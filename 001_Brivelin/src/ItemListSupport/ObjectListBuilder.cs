@@ -13,10 +13,10 @@ namespace ItemListSupport
     /// </summary>
     class ObjectListBuilder
     {
-        public ObjectListBuilder (TypeList includedObjects, Document doc)
+        public ObjectListBuilder (TypeList includedTypes, Document doc)
         {
             m_doc = doc;
-            m_includedTypes = includedObjects; 
+            m_includedTypes = includedTypes; 
         }
 
         /// <summary>
@@ -30,11 +30,11 @@ namespace ItemListSupport
             // store all building foils to be searched
             System.Collections.ArrayList buildingFoil = new System.Collections.ArrayList();
  
-            BEnvironment aecManager = Brivelin.CyAEC.AECManager.GetEnvironment(m_doc);
+            BEnvironment environment = Brivelin.CyAEC.AECManager.GetEnvironment(m_doc);
             switch (searchOptions)
             {
                 case ItemListSearchOptions.Buildings:
-                    foreach (BBuilding building in aecManager.Buildings)
+                    foreach (BBuilding building in environment.Buildings)
                     {
                         foreach (BStory story in building.Stories)
                         {
@@ -49,7 +49,7 @@ namespace ItemListSupport
                     }
                     break;
                 case ItemListSearchOptions.CurrentBuilding:
-                    foreach (BStory story in aecManager.CurrentBuilding.Stories)
+                    foreach (BStory story in environment.CurrentBuilding.Stories)
                     {
                         foreach (BaseObject baseObj in story.Foils.BaseObjectList)
                         {
@@ -59,7 +59,7 @@ namespace ItemListSupport
                     }
                     break;
                 case ItemListSearchOptions.CurrentStory:
-                    foreach (BaseObject baseObj in aecManager.CurrentBuilding.CurrentStory.Foils.BaseObjectList)
+                    foreach (BaseObject baseObj in environment.CurrentBuilding.CurrentStory.Foils.BaseObjectList)
                     {
                         BFoil foil = (BFoil)baseObj;
                         buildingFoil.Add (foil);
@@ -85,7 +85,7 @@ namespace ItemListSupport
                 // terrain objects come first in the list.
                 case ItemListSearchOptions.All:
                 case ItemListSearchOptions.Terrain:
-                    foreach (BaseObject baseObj in ((BGroup)aecManager.Terrain.Foil).BaseObjectList)
+                    foreach (BaseObject baseObj in ((BGroup)environment.Terrain.Foil).BaseObjectList)
                     {
                         foreach (Type t in m_includedTypes)
                         {

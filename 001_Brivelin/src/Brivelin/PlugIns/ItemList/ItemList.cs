@@ -82,7 +82,7 @@ namespace Brivelin.PlugIns.ItemList
             // with the search option chosen in the dialog.
             if (result != System.Windows.Forms.DialogResult.OK)
                 return;
-            ItemListReportWriter iListWriter = new ItemListReportWriter(iListSearch.GetObjectList((iListReportData).SearchOptions), iListReportData, true);
+            ItemListReportWriter iListWriter = new ItemListReportWriter(iListSearch.GetObjectList(iListReportData.SearchOptions), iListReportData, true);
             iListWriter.Write(); 
 
         }
