@@ -38,8 +38,7 @@ namespace ReportExport
         /// Copy constructor used by Clone. The lists are filled with copied items, so the clone
         /// never shares list entries with the source.
         /// </summary>
-        private PlantReportData(PlantReportData
-            source) : base(source)
+        private PlantReportData(PlantReportData source) : base(source)
         {
             source.CopyListsTo(this);
         }

@@ -57,10 +57,10 @@ namespace Brivelin.PlugIns.SurfaceEditor
                 // The size is measured in the plane of the first outline: the copy is moved into
                 // that plane's local frame so the box's Width and Depth are the in-plane extents,
                 // whatever the surface's orientation in the model.
-                Poly3Ex polys = new Poly3Ex(contours[0]);
-                Plane tmpPlane = new Plane(contours[0].Contours[0]);
-                polys.Transform(tmpPlane.CreateInverseMatrix());
-                BBox3 bbox = polys.GetBBox();
+                Poly3Ex outlineCopy = new Poly3Ex(contours[0]);
+                Plane outlinePlane = new Plane(contours[0].Contours[0]);
+                outlineCopy.Transform(outlinePlane.CreateInverseMatrix());
+                BBox3 bbox = outlineCopy.GetBBox();
                 propsInst.Width = bbox.Width;
                 propsInst.Height = bbox.Depth;
                 ((AECProperties)propsInst).Materials.CloneOrInstantiateVisuMaterials();
